@@ -49,9 +49,9 @@ public class BackgroundPony : MonoBehaviour
 	{
 		if (other.tag == "satanlaser")
 		{
-			// A laser only kills while the boss is on ground1; at other times it passes through
+			// A laser only kills while the boss is in the background; at other times it passes through
 			// harmlessly.
-			if (UberSatan.instance.currentGrounds == UberSatan.BossGround.ground1) Die();
+			if (UberSatan.instance.currentGrounds == UberSatan.FinaleGrounds.Background) Die();
 		}
 		else if (other.name.Contains("Jump"))
 		{

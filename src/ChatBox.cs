@@ -144,15 +144,15 @@ public class ChatBox : MonoBehaviour
         if (localizeExactText)
             return Localization.LocalizeText(unlocalizedMessage, false);
 
-        // Only text after the last '>' is localized. For ">> hi", the prefix is ">> " and " hi" is
-        // localized with its leading space. At least two characters must follow the '>'.
+        // Only text after the last '>' and its space is localized. For ">> hi", the prefix is ">> "
+        // and "hi" is localized. At least two characters must follow the '>'.
         if (unlocalizedMessage.Contains(">"))
         {
             int index = unlocalizedMessage.LastIndexOf('>');
             if (index + 2 <= unlocalizedMessage.Length - 1)
             {
                 string playerStuff = unlocalizedMessage.Remove(index + 2);
-                string toLocalize = unlocalizedMessage.Remove(0, index + 1);
+                string toLocalize = unlocalizedMessage.Remove(0, index + 2);
                 return playerStuff + Localization.LocalizeText(toLocalize, false);
             }                
         }        
@@ -168,9 +168,10 @@ public class ChatBox : MonoBehaviour
         { 
             if (messageLines[i].Contains("<R>"))
             {
-                // "<R>" colours red from the tag to the next space. The closing tag is inserted
-                // before "<R>" is replaced, while the computed index still matches.
-                int indexOfEndTag = messageLines[i].IndexOf("<R>") + (messageLines[i].Contains(" ") ? messageLines[i].Substring(messageLines[i].IndexOf("<R>")).IndexOf(" ") : messageLines[i].Length - 1);
+                // "<R>" colours red from the tag to the next space after it, else to the line's end.
+                // The closing tag is inserted before "<R>" is replaced, while the index still matches.
+                int indexOfEndTag = messageLines[i].IndexOf(' ', messageLines[i].IndexOf("<R>"));
+                if (indexOfEndTag < 0) indexOfEndTag = messageLines[i].Length;
                 messageLines[i] = messageLines[i].Insert(indexOfEndTag, "</color>");
                 messageLines[i] = messageLines[i].Replace("<R>", "<color=red>");
             }

@@ -59,7 +59,7 @@ public class CodeLine : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        if(Localization.CurrentLanguage != Language.ENGLISH)
+        if(Localization.CurrentLanguage != Localization.Language.English)
         {
             if(type == LineType.CodeEvent)
             {

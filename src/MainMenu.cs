@@ -61,7 +61,7 @@ public class MainMenu : MonoBehaviour
 			SaveManager.defaultStartScene = startScene; 
 		}
 		
-		Cursor.visible = true;
+		UnityEngine.Cursor.visible = true;
 	}
 
 

@@ -268,7 +268,7 @@ public class OSScreen : MonoBehaviour
 
                         // The "Again" line is only shown in English on playthroughs after the
                         // first.
-                        if (SaveManager.GetNumPlaythroughs() > 0 && Localization.CurrentLanguage == Language.English)
+                        if (SaveManager.GetNumPlaythroughs() > 0 && Localization.CurrentLanguage == Localization.Language.English)
                         {
                             StartCoroutine(AddMessageDelayed(parentChat, userName + "Again", 2f));
                         }

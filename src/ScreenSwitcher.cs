@@ -109,12 +109,10 @@ public class ScreenSwitcher : MonoBehaviour {
 			} else {
 				screenObj.SetActive(false);
 			}
+		}
 
-			// This check sits inside the loop, so the credits reset coroutine is started once per
-			// entry in screens, not once per switch.
-			if (screenName == "Credits") {
-				StartCoroutine(WaitThenResetCredits());
-			}
+		if (screenName == "Credits") {
+			StartCoroutine(WaitThenResetCredits());
 		}
 
 		if (GameManager.instance) {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Build switches.
+/// </summary>
+public static class ScriptDefines
+{
+	public const bool STEAM_BUILD = true;
+}
