@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A file sliding left across the run; removed once far off screen or when destroyed by a pony.
+/// A file sliding left across the run; removed when destroyed by a pony.
 /// </summary>
 public class FileObstacle : MonoBehaviour
 {
@@ -13,8 +13,6 @@ public class FileObstacle : MonoBehaviour
 			return;
 
 		transform.position += new Vector3(-speed * Time.deltaTime, 0, 0);
-		if(transform.position.x < -50f)
-			Destroy(gameObject);
 	}
 
 	public void Destroy()
