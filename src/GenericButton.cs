@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class GenericButton : MonoBehaviour
 {
+	private static int pressFrame = -1;
 	private bool hovering;
 
 	void Update()
@@ -21,8 +22,10 @@ public class GenericButton : MonoBehaviour
 			hovering = over;
 			SendMessage(over ? "OnButtonStartHover" : "OnButtonStopHover", SendMessageOptions.DontRequireReceiver);
 		}
-		if (over && Input.GetMouseButtonDown(0))
+		// As with Unity's mouse events, one click presses one button, not one moved under it later in the frame.
+		if (over && Input.GetMouseButtonDown(0) && pressFrame != Time.frameCount)
 		{
+			pressFrame = Time.frameCount;
 			SendMessageUpwards("OnButtonPress", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 	}

@@ -105,7 +105,6 @@ namespace UnityEngine
 			quitRequested = false;
 			Resources.Reset();
 			scenes.Clear();
-			frame = 0;
 			Application.systemLanguage = SystemLanguage.English;
 			AudioListener.volume = 1f;
 			Cursor.visible = true;
@@ -139,6 +138,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
+		public static int frameCount => (int)Engine.frame;
 	}
 
 	public static class Application

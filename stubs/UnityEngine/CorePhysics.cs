@@ -22,7 +22,7 @@ namespace UnityEngine
 		public bool OverlapPoint(Vector2 point)
 		{
 			Bounds b = bounds;
-			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
+			return enabled && point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
 		}
 	}
 
