@@ -11,6 +11,7 @@ public abstract class World
 		Engine.Reset();
 		SaveManager.ClearAllGameData();
 		PauseMenu.paused = false;
+		ScreenSwitcher.loadedStartScreen = null;
 		Localization.Initialize();
 		Localization.CurrentLanguage = Localization.Language.English;
 		Scenes.Register();
