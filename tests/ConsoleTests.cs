@@ -7,8 +7,6 @@ public class ConsoleTests : World
 {
 	ChatBox chat;
 
-	public ConsoleTests() { ScreenSwitcher.loadedStartScreen = null; }
-
 	// The console: a ChatBox with six lines and a text field, answered by BaphometConsole.
 	BaphometConsole Console(bool animator = false)
 	{

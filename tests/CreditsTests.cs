@@ -119,7 +119,6 @@ public class CreditsTests : World
 		Assert.Equal(allTickets ? "game_FINALBOSS" : "game_ENDDIALOGUE", Application.loadedLevelName);
 		Assert.Equal(allTickets ? "Phase1" : null, ScreenSwitcher.loadedStartScreen);
 		Assert.Equal(!allTickets, Engine.quitRequested);
-		ScreenSwitcher.loadedStartScreen = null;
 	}
 
 	[Fact]

@@ -1,10 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-public class SaveTests : World, System.IDisposable
+public class SaveTests : World
 {
-	public void Dispose() => ScreenSwitcher.loadedStartScreen = null;
-
 	static void GameScene()
 	{
 		GameObject root = Scenes.Make("Game", null, 0f, 0f, false);

@@ -4,8 +4,6 @@ using Xunit;
 
 public class ScreenTests : World
 {
-	public ScreenTests() { ScreenSwitcher.loadedStartScreen = null; }
-
 	// A game scene's switcher: its screens under "Screen", a flashback and a transition.
 	internal static ScreenSwitcher Switcher(params string[] names)
 	{
@@ -41,7 +39,6 @@ public class ScreenTests : World
 		SaveManager.LoadGame();
 		Engine.Step();
 		On("Map");
-		ScreenSwitcher.loadedStartScreen = null;
 	}
 
 	[Theory]

@@ -13,7 +13,6 @@ public class WorldMapTests : World
 
 	static void Screens()
 	{
-		ScreenSwitcher.loadedStartScreen = null;
 		Audio();
 		MainCamera();
 		Make("MH").AddComponent<MaterialHandler>();
