@@ -29,7 +29,6 @@ public class AudioController : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 
 		loop = GetComponent<AudioSource>();
-		if (loop == null) loop = gameObject.AddComponent<AudioSource>();
 		effects = gameObject.AddComponent<AudioSource>();
 	}
 
@@ -38,9 +37,8 @@ public class AudioController : MonoBehaviour
 	/// </summary>
 	public IEnumerator LoadSoundAsync(GameObject receiver, string progressMessage, List<string> sfxNames, List<string> bgmNames)
 	{
-		List<string> names = new List<string>();
-		if (sfxNames != null) names.AddRange(sfxNames);
-		if (bgmNames != null) names.AddRange(bgmNames);
+		List<string> names = new List<string>(sfxNames);
+		names.AddRange(bgmNames);
 		if (names.Count == 0) receiver.SendMessage(progressMessage, 1f);
 		for (int i = 0; i < names.Count; i++)
 		{

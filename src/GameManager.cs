@@ -10,7 +10,7 @@ public class GameManager : MonoBehaviour
 	public static GameManager instance;
 	public static Dictionary<string, bool> progressFlags = new Dictionary<string, bool>();
 
-	protected void Awake()
+	void Awake()
 	{
 		instance = this;
 	}

@@ -15,8 +15,7 @@ public class GenericButton : MonoBehaviour
 		{
 			return;
 		}
-		Collider2D col = GetComponent<Collider2D>();
-		bool over = col.enabled && col.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+		bool over = GetComponent<Collider2D>().OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 		if (over != hovering)
 		{
 			hovering = over;
