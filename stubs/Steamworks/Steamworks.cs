@@ -10,14 +10,9 @@ namespace Steamworks
 		public CSteamID(ulong id) { m_SteamID = id; }
 	}
 
-	[Flags]
-	public enum EFriendFlags { k_EFriendFlagNone = 0x00, k_EFriendFlagImmediate = 0x04, k_EFriendFlagAll = 0xFFFF }
+	public enum EFriendFlags { k_EFriendFlagImmediate = 0x04 }
 
-	public enum EPersonaState
-	{
-		k_EPersonaStateOffline, k_EPersonaStateOnline, k_EPersonaStateBusy, k_EPersonaStateAway, k_EPersonaStateSnooze,
-		k_EPersonaStateLookingToTrade, k_EPersonaStateLookingToPlay, k_EPersonaStateMax
-	}
+	public enum EPersonaState { k_EPersonaStateOnline = 1, k_EPersonaStateAway = 3 }
 
 	public static class SteamAPI
 	{
@@ -59,7 +54,6 @@ namespace Steamworks
 	{
 		public static readonly HashSet<string> achievements = new HashSet<string>();
 		public static bool SetAchievement(string pchName) { achievements.Add(pchName); return true; }
-		public static bool GetAchievement(string pchName, out bool pbAchieved) { pbAchieved = achievements.Contains(pchName); return true; }
 		public static bool StoreStats() { return true; }
 	}
 }

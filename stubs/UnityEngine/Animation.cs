@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		public Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public List<string> triggers = new List<string>();
 
 		public void SetTrigger(string name) { triggers.Add(name); }
@@ -17,12 +17,12 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public bool isPlaying { get; private set; }
-		public string playingName { get; private set; }
+		string playing;
 
-		public bool Play() { isPlaying = true; playingName = ""; return true; }
-		public bool Play(string animation) { isPlaying = true; playingName = animation; return true; }
-		public void Stop() { isPlaying = false; playingName = null; }
-		public bool IsPlaying(string name) { return isPlaying && playingName == name; }
+		public bool Play() { isPlaying = true; playing = ""; return true; }
+		public bool Play(string animation) { isPlaying = true; playing = animation; return true; }
+		public void Stop() { isPlaying = false; playing = null; }
+		public bool IsPlaying(string name) { return isPlaying && playing == name; }
 	}
 
 	public class ParticleSystem : Component

@@ -1,35 +1,25 @@
-// Stands in for UnityEngine's asset types: Material, Shader, Sprite, Texture, Texture2D, Font, TextAsset, AudioClip.
+// Stands in for UnityEngine's asset types: Material, Shader, Sprite, Texture2D, Font, TextAsset, AudioClip.
 namespace UnityEngine
 {
 	public class Material : Object
 	{
-		public Shader shader { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; mainTextureOffset = source.mainTextureOffset; }
 	}
 
 	public class Shader : Object { }
 
-	public class Texture : Object
+	public class Texture2D : Object
 	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		Color32[] pixels;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color32[width * height]; }
-		public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
+		public int width { get; private set; }
+		public int height { get; private set; }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public void SetPixels32(Color32[] colors) { }
 		public void Apply() { }
 	}
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
 	}
 
 	public class Font : Object { }

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; paused = false; time = 0f; }
 		public void Pause() { paused = isPlaying || paused; isPlaying = false; }
 		public void UnPause() { if (paused) isPlaying = true; paused = false; }
-		public void PlayOneShot(AudioClip clip) { playedClips.Add(clip); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { playedClips.Add(clip); }
 
 		protected internal override void EngineFrame(float deltaTime)

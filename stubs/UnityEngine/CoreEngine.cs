@@ -163,9 +163,7 @@ namespace UnityEngine
 		public static void Quit() => Engine.quitRequested = true;
 	}
 
-	public class YieldInstruction { }
-
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal string level;
 		bool allow = true;
@@ -191,15 +189,15 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal enum Wait { Frame, Seconds, EndOfFrame, Other }
 		internal MonoBehaviour owner;
@@ -214,7 +212,7 @@ namespace UnityEngine
 		internal Coroutine() { }
 
 		internal bool Ready() => !done && !stopped &&
-			(kind == Wait.Frame && frame <= Engine.frame || kind == Wait.Seconds && Time.now >= until || kind == Wait.Other && op != null && op.isDone);
+			((kind == Wait.Frame || kind == Wait.Seconds && Time.now >= until) && frame <= Engine.frame || kind == Wait.Other && op != null && op.isDone);
 
 		internal void Run()
 		{
@@ -235,6 +233,7 @@ namespace UnityEngine
 				{
 					case WaitForSeconds s:
 						kind = Wait.Seconds;
+						frame = Engine.frame + 1;
 						until = Time.now + s.seconds;
 						return;
 					case WaitForEndOfFrame _:

@@ -19,18 +19,11 @@ namespace UnityEngine
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && !destroyed && (transform.parentT is null ? !asset : transform.parentT.gameObject.activeInHierarchy);
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
 			all.Add(this);
 			transform = (Transform)AddRaw(typeof(Transform));
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var t in components) AddComponent(t);
 		}
 
 		internal Component AddRaw(Type t)
@@ -149,8 +142,6 @@ namespace UnityEngine
 			return default;
 		}
 
-		public bool CompareTag(string tag) => this.tag == tag;
-
 		internal void Deliver(string methodName, object value)
 		{
 			if (!activeInHierarchy) return;
@@ -176,8 +167,6 @@ namespace UnityEngine
 			Subtree(nodes);
 			foreach (var n in nodes) n.Deliver(methodName, value);
 		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 
 		public static GameObject Find(string name)
 		{
@@ -213,9 +202,7 @@ namespace UnityEngine
 			set { if (gameObject is null) base.name = value; else gameObject.name = value; }
 		}
 
-		public bool CompareTag(string tag) => gameObject.tag == tag;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -226,7 +213,6 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessageUpwards(methodName, value, options);
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) => gameObject.SendMessageUpwards(methodName, options);
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, options);
 
 		protected internal virtual void EngineFrame(float deltaTime) { }
 
@@ -314,11 +300,6 @@ namespace UnityEngine
 			Engine.routines.Add(c);
 			c.Run();
 			return c;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in Engine.routines) if (c.owner == (object)this && c.routine == routine) c.stopped = true;
 		}
 
 		public void StopCoroutine(Coroutine routine)

@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get; set; }
 
-		public Object() { }
-
 		internal static bool Dead(Object o) => o is null || o.destroyed;
 
 		public static bool operator ==(Object a, Object b) => Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b);
@@ -66,12 +64,6 @@ namespace UnityEngine
 				foreach (var c in go.components) if (c is T t) r.Add(t);
 			}
 			return r.ToArray();
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			var all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
 		}
 	}
 
@@ -182,17 +174,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class MultilineAttribute : Attribute
-	{
-		public readonly int lines;
-		public MultilineAttribute() : this(3) { }
-		public MultilineAttribute(int lines) { this.lines = lines; }
-	}
+	public sealed class MultilineAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute

@@ -48,8 +48,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public class Collider : Behaviour
@@ -60,16 +58,12 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-
 		public override Bounds bounds
 		{
 			get
 			{
 				Vector3 l = transform.lossyScale;
-				return new Bounds(transform.position + new Vector3(center.x * l.x, center.y * l.y, center.z * l.z),
-					new Vector3(Math.Abs(size.x * l.x), Math.Abs(size.y * l.y), Math.Abs(size.z * l.z)));
+				return new Bounds(transform.position, new Vector3(Math.Abs(l.x), Math.Abs(l.y), Math.Abs(l.z)));
 			}
 		}
 	}
@@ -85,14 +79,11 @@ namespace UnityEngine
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get; set; }
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform => collider?.transform;
 	}
 
@@ -122,7 +113,7 @@ namespace UnityEngine
 				if (miss || near > best || (hit && near == best)) continue;
 				best = near;
 				hit = true;
-				hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(near), distance = near };
+				hitInfo = new RaycastHit { collider = c };
 			}
 			return hit;
 		}
@@ -131,7 +122,7 @@ namespace UnityEngine
 	// Each frame: overlapping enabled colliders on active objects get trigger (or 2D collision) messages.
 	internal static class Contacts
 	{
-		static Dictionary<(Component, Component), bool> last2 = new Dictionary<(Component, Component), bool>(), last3 = new Dictionary<(Component, Component), bool>();
+		static HashSet<(Component, Component)> last2 = new HashSet<(Component, Component)>(), last3 = new HashSet<(Component, Component)>();
 
 		internal static List<T> Enabled<T>() where T : Behaviour
 		{
@@ -156,24 +147,18 @@ namespace UnityEngine
 			last3 = Pairs(c3.ConvertAll(c => ((Component)c, c.bounds, c.isTrigger)), last3, "");
 		}
 
-		static Dictionary<(Component, Component), bool> Pairs(List<(Component c, Bounds b, bool trigger)> cols, Dictionary<(Component, Component), bool> last, string kind)
+		static HashSet<(Component, Component)> Pairs(List<(Component c, Bounds b, bool trigger)> cols, HashSet<(Component, Component)> last, string kind)
 		{
-			var now = new Dictionary<(Component, Component), bool>();
+			var now = new HashSet<(Component, Component)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					var (a, b) = cols[i].c.id < cols[j].c.id ? (cols[i], cols[j]) : (cols[j], cols[i]);
 					if (a.c.gameObject == b.c.gameObject || !a.b.Intersects(b.b)) continue;
-					bool trigger = a.trigger || b.trigger, fresh = !last.ContainsKey((a.c, b.c));
-					now[(a.c, b.c)] = trigger;
+					bool trigger = a.trigger || b.trigger, fresh = !last.Contains((a.c, b.c));
+					now.Add((a.c, b.c));
 					if (trigger) Both(a.c, b.c, (fresh ? "OnTriggerEnter" : "OnTriggerStay") + kind, null);
 					else if (fresh && kind == "2D") Both(a.c, b.c, "OnCollisionEnter2D", c => new Collision2D { collider = (Collider2D)c });
-				}
-			foreach (var pair in last)
-				if (!now.ContainsKey(pair.Key) && !pair.Key.Item1.destroyed && !pair.Key.Item2.destroyed)
-				{
-					if (pair.Value) Both(pair.Key.Item1, pair.Key.Item2, "OnTriggerExit" + kind, null);
-					else if (kind == "2D") Both(pair.Key.Item1, pair.Key.Item2, "OnCollisionExit2D", c => new Collision2D { collider = (Collider2D)c });
 				}
 			return now;
 		}

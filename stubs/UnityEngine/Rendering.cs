@@ -7,7 +7,7 @@ namespace UnityEngine
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
 		Material m_Material;
-		public Material material { get { return m_Material ?? (m_Material = new Material((Shader)null)); } set { m_Material = value; } }
+		public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -20,9 +20,9 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { }
 
-	public enum TextAlignment { Left, Center, Right }
+	public enum TextAlignment { }
 
 	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component

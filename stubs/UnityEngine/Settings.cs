@@ -8,28 +8,25 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 		public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
 	}
 
 	public struct Resolution
 	{
-		public int width, height;
+		public int width;
 	}
 
 	public static class Screen
 	{
-		public static int width = 1280, height = 720;
+		public static int width = 1280;
 		public static bool fullScreen;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+		public static Resolution currentResolution { get { return new Resolution { width = width }; } }
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; fullScreen = fullscreen; }
 	}
 
 	public static class QualitySettings
@@ -49,9 +46,6 @@ namespace UnityEngine
 	{
 		// Unity's built-in layers, and the game's own "back" (the background layer RedBlueEffect puts at 9).
 		static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "back" };
-		public int value;
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 		public static int NameToLayer(string layerName) { return Array.IndexOf(layers, layerName); }
 	}
 
@@ -67,16 +61,8 @@ namespace UnityEngine
 		public static void DrawSphere(Vector3 center, float radius) { }
 	}
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-	}
+	// The languages the game's Localization matches by name, and one it does not.
+	public enum SystemLanguage { Danish, Dutch, English, French, German, Italian, Japanese, Polish, Portuguese, Russian, Spanish, Turkish }
 
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16
-	}
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 }

@@ -1,25 +1,15 @@
-// Stands in for UnityEngine.UI: Selectable, Graphic, Button, Slider, Toggle, Text, Image (state and events only; nothing is drawn).
+// Stands in for UnityEngine.UI: Button, Slider, Toggle, Text, Image (state and events only; nothing is drawn).
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-	public class Selectable : MonoBehaviour
-	{
-		public bool interactable { get; set; } = true;
-	}
-
-	public abstract class Graphic : MonoBehaviour
-	{
-		public Color color { get; set; } = Color.white;
-	}
-
-	public class Button : Selectable
+	public class Button : MonoBehaviour
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 
-	public class Slider : Selectable
+	public class Slider : MonoBehaviour
 	{
 		public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
@@ -41,7 +31,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Toggle : Selectable
+	public class Toggle : MonoBehaviour
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
@@ -53,14 +43,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Text : Graphic
+	public class Text : MonoBehaviour
 	{
 		public string text { get; set; } = "";
-		public Font font { get; set; }
-		public int fontSize { get; set; } = 14;
 	}
 
-	public class Image : Graphic
+	public class Image : MonoBehaviour
 	{
 		public Sprite sprite { get; set; }
 	}
