@@ -94,7 +94,7 @@ public class CodePuzzleTests : World
 		Assert.Same(slot, placed);
 		Assert.Equal(Orange, sprite.color);
 		Assert.True(block.successLocked);
-		Assert.Contains(AudioController.Instance.GetComponents<AudioSource>()[1].playedClips, c => c.name == "block_place");
+		Assert.Contains("block_place", PlayedSounds());
 
 		Drag(Vector2.zero, new Vector2(5, 3));
 		Assert.Null(slot.currentBlock);

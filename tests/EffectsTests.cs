@@ -14,12 +14,10 @@ public class EffectsTests : World
 	internal static T On<T>(GameObject g, params object[] f) where T : Component
 	{
 		T c = g.AddComponent<T>();
-		for (int i = 0; i < f.Length; i += 2) Scenes.Set(c, (string)f[i], f[i + 1]);
+		Set(c, f);
 		g.SetActive(true);
 		return c;
 	}
-
-	internal static List<string> Sfx() => AudioController.Instance.GetComponents<AudioSource>()[1].playedClips.ConvertAll(c => c.name);
 
 	internal static ScreenEffects Fx()
 	{
@@ -45,7 +43,7 @@ public class EffectsTests : World
 		ScreenEffects e = Fx();
 		e.Flash();
 		Assert.Equal(new[] { "flash" }, e.GetComponent<Animator>().triggers);
-		Assert.Contains("negate1", Sfx());
+		Assert.Contains("negate1", PlayedSounds());
 		Assert.Equal(45, e.screenLight.range);
 		Engine.Run(0.12f);
 		Assert.Equal(35, e.screenLight.range);
@@ -88,7 +86,7 @@ public class EffectsTests : World
 	public void Glitch()
 	{
 		Fx().DoEffect(FX.Glitch, true, 0.3f);
-		Assert.Contains("glitch", Sfx());
+		Assert.Contains("glitch", PlayedSounds());
 		Assert.True(Anim("glitch").isPlaying);
 		Engine.Run(0.35f);
 		Assert.False(Anim("glitch").isPlaying || Sprite("glitch").enabled);
@@ -203,7 +201,7 @@ public class EffectsTests : World
 		Assert.All(rs, r => Assert.False(r.enabled));
 		Engine.Run(0.52f);
 		Assert.All(rs, r => Assert.True(r.enabled));
-		Assert.Equal(new[] { "blip1" }, Sfx());
+		Assert.Equal(new[] { "blip1" }, PlayedSounds());
 	}
 
 	[Fact]
@@ -220,7 +218,7 @@ public class EffectsTests : World
 		Engine.Run(1.2f);
 		Assert.Equal("NEUES\n SPIEL", m.text);
 		Assert.False(t.typing);
-		Assert.Equal(11, Sfx().Count(n => n == "blip2"));
+		Assert.Equal(11, PlayedSounds().Count(n => n == "blip2"));
 	}
 
 	[Fact]

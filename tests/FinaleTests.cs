@@ -8,8 +8,6 @@ public abstract class Stage : World
 {
 	protected static GameObject Go(string n, GameObject p = null, float x = 0, float y = 0, bool on = true) => Scenes.Make(n, p, x, y, on);
 	protected static T Add<T>(string n, GameObject p = null) where T : Component => Go(n, p).AddComponent<T>();
-	protected static void Set(object o, params object[] kv) { for (int i = 0; i < kv.Length; i += 2) Scenes.Set(o, (string)kv[i], kv[i + 1]); }
-	protected static List<string> Played() => AudioController.Instance.GetComponents<AudioSource>()[1].playedClips.ConvertAll(c => c.name);
 	protected static int Flashes() => GameObject.Find("Fx").GetComponent<Animator>().triggers.Count(t => t == "flash");
 
 	protected static void Fx()
@@ -193,7 +191,7 @@ public class FinaleTests : Stage
 		Assert.NotNull(GameObject.Find("Soul(Clone)"));
 		At(0.99f);
 		Assert.True(GameObject.Find("Fade").GetComponent<Animation>().isPlaying);
-		Assert.Equal(2, Played().Count(n => n == "glitch"));
+		Assert.Equal(2, PlayedSounds().Count(n => n == "glitch"));
 		At(0.999f);
 		Assert.False(AudioController.Instance.GetComponent<AudioSource>().isPlaying);
 		Engine.Run(1.6f);
@@ -251,10 +249,10 @@ public class FinaleTests : Stage
 		Boss.currentGrounds = UberSatan.FinaleGrounds.Background;
 		Hit("laser", boss.transform.position);
 		Engine.Run(1f);
-		Assert.DoesNotContain("destroy", Played());
+		Assert.DoesNotContain("destroy", PlayedSounds());
 		Boss.currentGrounds = UberSatan.FinaleGrounds.Midground;
 		Engine.Run(26f);
-		Assert.Contains("destroy", Played());
+		Assert.Contains("destroy", PlayedSounds());
 		Assert.False(Boss.dying);
 		f.normalizedProgress = 0.9f;
 		Engine.Step();
@@ -275,7 +273,7 @@ public class FinaleTests : Stage
 		Engine.Run(1.3f);
 		Assert.True(louey == null);
 		Assert.False(Boss.stopStateChanging);
-		Assert.Contains("heavy_swoosh", Played());
+		Assert.Contains("heavy_swoosh", PlayedSounds());
 	}
 
 	[Fact]

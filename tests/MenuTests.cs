@@ -95,7 +95,7 @@ public class MenuTests : World
 
 		Engine.Run(1.1f);
 		Assert.True(Get("ActSelect").activeSelf);
-		Assert.Contains(AudioController.Instance.GetComponents<AudioSource>()[1].playedClips, c => c.name == "glitch");
+		Assert.Contains("glitch", PlayedSounds());
 
 		// The swapped references drive the game-beaten buttons.
 		Click(new Vector2(10f, 0f));

@@ -129,7 +129,7 @@ public class MoverTests : World
 		p.SendMessage("OnFullExtend");
 		Assert.False(ps.enableEmission);
 		Assert.Equal(0.05f, Time.timeScale);
-		Assert.Contains("glitch", Sfx());
+		Assert.Contains("glitch", PlayedSounds());
 	}
 
 	[Fact]
@@ -142,7 +142,7 @@ public class MoverTests : World
 		a.SendMessage("PlaySound", "blip2");
 		a.SendMessage("SendMessageToTarget", "Destroy");
 		Engine.Step();
-		Assert.Contains("blip2", Sfx());
+		Assert.Contains("blip2", PlayedSounds());
 		Assert.Null(GameObject.Find("TP"));
 		a.SendMessage("ChangeScenes", "game_PART3");
 		Assert.Equal("game_PART3", Application.loadedLevelName);

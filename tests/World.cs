@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,15 @@ public abstract class World
 		Localization.CurrentLanguage = Localization.Language.English;
 		Scenes.Register();
 	}
+
+	/// <summary>Sets serialized fields as a scene file would: field name, value, field name, value...</summary>
+	protected static void Set(object target, params object[] fieldsAndValues)
+	{
+		for (int i = 0; i < fieldsAndValues.Length; i += 2) Scenes.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
+	}
+
+	/// <summary>The names of the sound effects played so far (AudioController's second source).</summary>
+	protected static List<string> PlayedSounds() => AudioController.Instance.GetComponents<AudioSource>()[1].playedClips.ConvertAll(c => c.name);
 
 	protected static void Click(Vector2 at)
 	{
