@@ -11,6 +11,7 @@ public class FinalArcadeScene : MonoBehaviour
 		loadingOp.allowSceneActivation = false;
 		
 		MainMenuCredits.enteringFromFinale = true;
+		SaveManager.AddPlaythrough();
 	}
 
 	void OnAnimComplete()

@@ -21,6 +21,9 @@ public class GMPart5 : GameManager
 	{
 		if (screen == "WorldMap")
 		{
+			// Sections unlocked before (a continued game) show again.
+			foreach (GameObject section in WorldMapController.instance.mapSections)
+				if (progressFlags.ContainsKey(section.name) && progressFlags[section.name]) section.SetActive(true);
 			WorldMapController.instance.OnReturnFromLevel();
 			levelSuccessFlag = false;
 		}

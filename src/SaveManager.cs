@@ -117,6 +117,11 @@ public static class SaveManager
 		return PlayerPrefs.GetInt(PLAYTHROUGHS_KEY);
 	}
 
+	public static void AddPlaythrough()
+	{
+		PlayerPrefs.SetInt(PLAYTHROUGHS_KEY, GetNumPlaythroughs() + 1);
+	}
+
 	public static int GetNumTickets()
 	{
 		return PlayerPrefs.GetString(TICKETS_KEY).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length;

@@ -100,6 +100,26 @@ public class CreditsTests : World
 		Assert.Equal("game_ENDDIALOGUE", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void EachFinalesEndCountsAPlaythroughForTheEndDialogueAndTheMenu()
+	{
+		Engine.scenes["game_PART13"] = CreditsScene;
+		foreach (string line in new[] { "FirstPlaythrough", "SecondPlaythrough" })
+		{
+			Scenes.Make("Arcade").AddComponent<FinalArcadeScene>();
+			Engine.Step();
+			GameObject.Find("Arcade").SendMessage("OnAnimComplete");
+			Engine.Run(50.5f);
+			Assert.Equal(line, GameObject.Find("Speaker").GetComponent<TextMesh>().text);
+			Application.LoadLevel("main_menu");
+			Press(KeyCode.Space);
+			Engine.Run(1.1f);
+			Assert.True(GameObject.Find("MainMenu/GameBeatMenu").activeSelf);
+			Assert.True(GameObject.Find("MainMenu/ActSelect").activeSelf);
+		}
+		Assert.Equal(2, SaveManager.GetNumPlaythroughs());
+	}
+
 	[Theory]
 	[InlineData(0, false, "FirstPlaythrough")]
 	[InlineData(1, false, "FirstPlaythrough")]

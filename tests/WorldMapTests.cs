@@ -92,6 +92,21 @@ public class WorldMapTests : World
 	}
 
 	[Fact]
+	public void ContinuingASavedMapShowsTheSectionsUnlockedBefore()
+	{
+		Engine.scenes["game_PART5"] = () => Map("Level1");
+		SaveManager.DoSceneSwitch("game_PART5");
+		Engine.Step();
+		WorldMapController.instance.UnlockSection(GMPart5.UnlockableMapSection.Section3);
+		ScreenSwitcher.instance.SwitchToScreen("WorldMap");
+		Application.LoadLevel("main_menu");
+		GameObject.Find("MainMenu").SendMessage("SwitchScenes");
+		Engine.Step();
+		Assert.True(WorldMapController.instance.mapSections[2].activeSelf);
+		Assert.False(WorldMapController.instance.mapSections[1].activeSelf);
+	}
+
+	[Fact]
 	public void KeepNodeRunsTheKeepSequence()
 	{
 		Map("StartKeepSequence");
