@@ -63,7 +63,7 @@ public class AutoScrollChatBox : MonoBehaviour
             // Lines are added exactly as written, without localization.
             GetComponent<ChatBox>().AddMessage(repeatedLines[i], false);
 
-            if (i > 0 && i % (lines.Count - 1) == 0 && messageReceiver != null)
+            if ((i + 1) % lines.Count == 0 && messageReceiver != null)
             {
                 messageReceiver.SendMessage("OnAutoScrollIteration", i / lines.Count, SendMessageOptions.DontRequireReceiver);
             }

@@ -85,6 +85,7 @@ public class MainMenu : MonoBehaviour
 		if(!SaveManager.SaveDataExists())
 		{
 			startGameText.text = "NEW GAME";
+			startGameText.GetComponent<LocalizeText>().UpdateLocalization();
 		}
 		else
 		{

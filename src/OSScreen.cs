@@ -344,7 +344,7 @@ public class OSScreen : MonoBehaviour
 
                     // This reply goes to the other speaker's chat, and its finishSegment reopens
                     // that chat's input, not the soul's.
-                    StartCoroutine(AddMessageDelayed(satanChat.GetComponentInChildren<ChatBox>(), satanName + "WHO ARE YOU TALKING TO?!", 0.5f, true));
+                    StartCoroutine(AddMessageDelayed(satanChat.GetComponentInChildren<ChatBox>(true), satanName + "WHO ARE YOU TALKING TO?!", 0.5f, true));
 
                     satanChat.Shake();
 
@@ -377,7 +377,7 @@ public class OSScreen : MonoBehaviour
                     StartCoroutine(AddMessageDelayed(parentChat, satanName + "It was so TERRIBLE that you had to escape", 12.5f));
                     StartCoroutine(AddMessageDelayed(parentChat, satanName + "You just had to.", 14.5f));
 
-                    StartCoroutine(AddMessageDelayed(soulChat.GetComponentInChildren<ChatBox>(), userName + "Who is messaging you?", 12f, true));
+                    StartCoroutine(AddMessageDelayed(soulChat.GetComponentInChildren<ChatBox>(true), userName + "Who is messaging you?", 12f, true));
                     break;
                 
                 case 2:
@@ -385,11 +385,11 @@ public class OSScreen : MonoBehaviour
                     StartCoroutine(AddMessageDelayed(parentChat, satanName + "I have been making changes to Pony Island", 2f));
                     StartCoroutine(AddMessageDelayed(parentChat, satanName + "We will see what you think of it this time", 5f));
 
-                    StartCoroutine(AddMessageDelayed(soulChat.GetComponentInChildren<ChatBox>(), userName + "I asked you not to talk to him.", 7f));
+                    StartCoroutine(AddMessageDelayed(soulChat.GetComponentInChildren<ChatBox>(true), userName + "I asked you not to talk to him.", 7f));
 
                     StartCoroutine(AddMessageDelayed(parentChat, satanName + "Enough of that", 9f));
 
-                    StartCoroutine(AddMessageDelayed(soulChat.GetComponentInChildren<ChatBox>(), userName + "Hey, wait!", 9.5f));
+                    StartCoroutine(AddMessageDelayed(soulChat.GetComponentInChildren<ChatBox>(true), userName + "Hey, wait!", 9.5f));
 
                     // The soul window is destroyed 10.5 seconds in, after its last message at 9.5
                     // seconds.

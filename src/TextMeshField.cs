@@ -51,8 +51,8 @@ public class TextMeshField : MonoBehaviour {
 			return forcedText;
 		}
 
-		// Return the current text concatenated with the text on the second line (if it exists) with a space in between.
-		return text.text + (text2 == null ? string.Empty : " " + text2.text);
+		// Return the current text concatenated with the text on the second line (if it holds text) with a space in between.
+		return text.text + (text2 == null || text2.text == string.Empty ? string.Empty : " " + text2.text);
 	}
 
 	/// <summary>

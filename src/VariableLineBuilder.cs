@@ -10,7 +10,9 @@ public static class VariableLineBuilder
 		string name = line.variable.name;
 		if (line.type == CodeLine.LineType.Conditional)
 		{
-			return Localization.LocalizeText("IF") + " " + name + " " + CONDITION_OPERATORS[(int)line.conditionType] + " " + line.variableMod;
+			// An Equal line with conditionTrue off evaluates as not equal.
+			CodeLine.ConditionType shown = line.conditionType == CodeLine.ConditionType.Equal && !line.conditionTrue ? CodeLine.ConditionType.NotEqual : line.conditionType;
+			return Localization.LocalizeText("IF") + " " + name + " " + CONDITION_OPERATORS[(int)shown] + " " + line.variableMod;
 		}
 		if (line.resetVariable)
 		{

@@ -137,6 +137,18 @@ public class ChatTests : World
 	}
 
 	[Fact]
+	public void ReturnOnAnEmptyTwoLineFieldSendsNothing()
+	{
+		Ear console = Scenes.Make("Console").AddComponent<Ear>();
+		ChatBox chat = Chat(1);
+		Field(chat.gameObject, 20, true);
+		chat.gameObject.SetActive(true);
+		Press(KeyCode.Return);
+		Assert.Empty(console.heard);
+		Assert.Empty(chat.messages);
+	}
+
+	[Fact]
 	public void SavedHistoryComesBackAndTheWheelScrollsToOlderLines()
 	{
 		ChatBox chat = Chat(2);
@@ -213,6 +225,33 @@ public class ChatTests : World
 		// The last line and the clearing come in one frame.
 		Assert.Equal(new[] { "", "a", "b", "a", "" }, seen);
 		Assert.Equal("a|b|a|b|", GameData.savedStrings[GameData.SavedStringID.ChatLog]);
+		Assert.False(chat.gameObject.activeSelf);
+	}
+
+	class PassEnds : MonoBehaviour
+	{
+		public List<string> ends = new List<string>();
+		void OnAutoScrollIteration(int pass) { ends.Add(pass + GetComponentInChildren<ChatBox>().messages[0]); }
+	}
+
+	[Theory]
+	[InlineData(new[] { "a" }, new[] { "0a", "1a" })]
+	[InlineData(new[] { "a", "b", "c" }, new[] { "0c", "1c" })]
+	public void AutoScrollMarksTheLastLineOfEachPassThenCompletes(string[] lines, string[] ends)
+	{
+		GameObject screen = Scenes.Make("Screen", null, 0f, 0f, false);
+		ChatBox chat = Chat(1, screen);
+		AutoScrollChatBox scroll = chat.gameObject.AddComponent<AutoScrollChatBox>();
+		Scenes.Set(screen.AddComponent<ThirdCoreFileDeleteScreen>(), "deleteWindow", chat.gameObject);
+		PassEnds receiver = screen.AddComponent<PassEnds>();
+		Scenes.Set(scroll, "messageReceiver", screen);
+		Scenes.Set(scroll, "lines", new List<string>(lines));
+		Scenes.Set(scroll, "repeatCount", 2);
+		Scenes.Set(scroll, "runOnEnable", true);
+		screen.SetActive(true);
+		chat.gameObject.SetActive(true);
+		Engine.Run(1f);
+		Assert.Equal(ends, receiver.ends);
 		Assert.False(chat.gameObject.activeSelf);
 	}
 }

@@ -147,12 +147,16 @@ public class CodePuzzleTests : World
 		var t = Make("T", root);
 		CodeLine change = Line(t, LT.ChangeVar, 0, "lives += 2", -2), cond = Line(t, LT.Conditional, 0, "IF lives > 3", 3), ev = Line(t, LT.CodeEvent, 0, "LEVEL");
 		change.variable = cond.variable = Make("lives", root).AddComponent<CodeVariable>();
+		CodeLine notOne = Line(t, LT.Conditional, 0, "IF lives != 1", 1);
+		notOne.conditionType = CT.Equal;
+		notOne.variable = change.variable;
 		CodeLine slot = Line(t, LT.BlockSlot), sw = Line(t, LT.Switch), gate = Line(t, LT.SwitchGate);
 		sw.switchGate = gate;
 		sw.switchIsOn = gate.gateOpen = true;
 		root.SetActive(true);
 		Assert.Equal("lives -= 2", change.GetComponent<TextMesh>().text);
 		Assert.Equal("SI lives > 3", cond.GetComponent<TextMesh>().text);
+		Assert.Equal("SI lives != 1", notOne.GetComponent<TextMesh>().text);
 		Assert.Equal("NIVEAU", ev.GetComponent<TextMesh>().text);
 		var sprite = slot.GetComponent<SpriteRenderer>();
 		Engine.Run(.8f);

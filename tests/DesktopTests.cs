@@ -120,9 +120,9 @@ public class DesktopTests : World
 	}
 
 	[Theory]
-	[InlineData("hi", "My prayers are answered", "sure", "Good")]
-	[InlineData("yo", "Not the response I expected, but hello", "nah", "Seriously?")]
-	public void ChatsRunFromTheSoulsGreetingToTheExitIntoPart2(string greet, string greetReply, string answer, string answerReply)
+	[InlineData("hi", "My prayers are answered", "sure", "Good", false)]
+	[InlineData("yo", "Not the response I expected, but hello", "nah", "Seriously?", true)]
+	public void ChatsRunFromTheSoulsGreetingToTheExitIntoPart2(string greet, string greetReply, string answer, string answerReply, bool hideOtherChat)
 	{
 		Desktop();
 		Engine.Step();
@@ -146,8 +146,14 @@ public class DesktopTests : World
 		Assert.Equal(S + "Who is messaging you?", soul.lines[0].text);
 		Say(soul, "the devil", 19);
 		Assert.Contains(S + "Of course it is him. Do not speak to him.", Seen(soul));
+		if (hideOtherChat) Click(new Vector2(6, 1));
 		Say(soul, answer, 1);
 		Assert.Contains(S + answerReply, Seen(soul));
+		if (hideOtherChat)
+		{
+			Assert.DoesNotContain(D + "WHO ARE YOU TALKING TO?!", satan.messages);
+			Click(Tab0);
+		}
 		Assert.Equal(D + "WHO ARE YOU TALKING TO?!", satan.lines[0].text);
 		Assert.True(Win(satan).GetComponent<Animation>().isPlaying);
 

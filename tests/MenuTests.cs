@@ -75,13 +75,17 @@ public class MenuTests : World
 		Assert.False(Get("ActSelect").activeSelf);
 	}
 
-	[Fact]
-	public void StartButtonReadsLocalizedContinueWithASave()
+	[Theory]
+	[InlineData(true, "CONTINUAR")]
+	[InlineData(false, "NUEVA PARTIDA")]
+	public void StartButtonReadsLocalizedNewGameOrContinueWithASave(bool saved, string shown)
 	{
-		Save("game_PART2", "");
+		if (saved) Save("game_PART2", "");
 		Localization.CurrentLanguage = Localization.Language.Spanish;
-		Open();
-		Assert.Equal("CONTINUAR", Text("Menu/StartGame"));
+		Application.LoadLevel("main_menu");
+		Get("Menu").SetActive(true); // its texts wake before the menu's Start
+		Engine.Step();
+		Assert.Equal(shown, Text("Menu/StartGame"));
 	}
 
 	[Fact]
