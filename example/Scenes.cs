@@ -1,5 +1,6 @@
 // The host's part of the start: builds the objects the "pre_menu" and "main_menu" scenes hold,
-// as Unity would load them from the scene files. Shared with the tests.
+// as Unity would load them from the scene files, and registers the pause menu's prefab. Shared
+// with the tests.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -8,13 +9,15 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	public static readonly string[] ForewordSounds = { "glitch", "cheer", "hum" };
+	public static readonly string[] ForewordSounds = { "glitch" };
+	public static readonly string[] ForewordMusic = { "cheer", "hum", "heartbeat", "main_menu", "escape_intro" };
 	public static readonly string[] ActButtonNames = { "Intro", "ActI", "ActI(Boss)", "ActII", "ActII(WorldMap)", "ActII(Boss)", "ActIII", "ActIII(Desktop)", "ActIII(Boss)", "Finale" };
 
 	public static void Register()
 	{
 		Engine.scenes["pre_menu"] = PreMenu;
 		Engine.scenes["main_menu"] = MainMenuScene;
+		Resources.Add("Prefabs/MainMenu/PauseMenu", PauseMenuObject(false).gameObject);
 	}
 
 	/// <summary>Sets a field the scene file would hold, public or private, on the type or a base.</summary>
@@ -87,7 +90,7 @@ public static class Scenes
 
 		ForewordScene foreword = root.AddComponent<ForewordScene>();
 		foreword.sfxNames = new List<string>(ForewordSounds);
-		foreword.bgmNames = new List<string>();
+		foreword.bgmNames = new List<string>(ForewordMusic);
 		Set(foreword, "loadingBar", bar);
 		Set(foreword, "loadingText", loading);
 		Set(foreword, "continueText", next);

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Plays the looping track on the object's first AudioSource and one-shot effects on a second.
-/// Clips come from Resources/Sounds and are kept by name once loaded.
+/// Plays the looping track, and sounds loaded as BGM, on the object's first AudioSource and
+/// one-shot effects on a second. Clips come from Resources/Sounds and are kept by name once loaded.
 /// </summary>
 public class AudioController : MonoBehaviour
 {
@@ -15,6 +15,7 @@ public class AudioController : MonoBehaviour
 	private AudioSource loop;
 	private AudioSource effects;
 	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
+	private List<string> bgm = new List<string>();
 	private Coroutine fade;
 
 	void Awake()
@@ -39,6 +40,7 @@ public class AudioController : MonoBehaviour
 	{
 		List<string> names = new List<string>(sfxNames);
 		names.AddRange(bgmNames);
+		bgm.AddRange(bgmNames);
 		if (names.Count == 0) receiver.SendMessage(progressMessage, 1f);
 		for (int i = 0; i < names.Count; i++)
 		{
@@ -66,6 +68,17 @@ public class AudioController : MonoBehaviour
 
 	public void PlaySoundWithPitch(string id, float pitch, float volume)
 	{
+		if (bgm.Contains(id))
+		{
+			// A music track plays once on the loop's source, replacing the loop.
+			StartFade(null);
+			loop.clip = GetClip(id);
+			loop.pitch = pitch;
+			loop.volume = volume;
+			loop.loop = false;
+			loop.Play();
+			return;
+		}
 		effects.pitch = pitch;
 		effects.PlayOneShot(GetClip(id), volume);
 	}

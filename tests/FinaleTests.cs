@@ -68,7 +68,7 @@ public class FinaleTests : Stage
 
 	static GameObject Prefab(GameObject g) { Resources.Add(g.name, g); g.SetActive(true); return g; }
 
-	FinaleScreen Finale()
+	FinaleScreen Finale(bool show = true)
 	{
 		Fx();
 		var r = Go("Finale", on: false);
@@ -104,6 +104,7 @@ public class FinaleTests : Stage
 			"midgroundPonies", mid = Go("Mid", r, on: false), "foregroundPonies", fore = Go("Fore", r, on: false),
 			"flyingPonies", fly = Go("Fly", r, on: false), "midgroundFlyingPonies", midFly, "rainParticles", Add<ParticleSystem>("Rain", r),
 			"screenCrackSprites", cracks, "screen", screen = Add<SpriteRenderer>("Screen", r), "fadeScreen", Add<Animation>("Fade", r), "soulSpawner", souler);
+		if (!show) return f;
 		r.SetActive(true);
 		Engine.Run(3f);
 		return f;
@@ -277,27 +278,49 @@ public class FinaleTests : Stage
 	}
 
 	[Fact]
-	public void RecoverySoulTalksThenDumpButtonLoadsFinale()
+	public void RecoverySoulTalksThenTheDumpPlaysTheFinaleThroughToPart12()
 	{
-		Fx();
-		var screens = Screens("Finale");
-		GameObject r = Go("Recovery", on: false), soul = Go("Soul", r, on: false), pony = Go("Pony", r, on: false), dump = Scenes.Button("DumpOption", r, 0, 0, false);
-		var load = Label("Load", r);
-		load.gameObject.SetActive(false);
-		Set(r.AddComponent<RecoveryModeScreen>(), "hopelessSoul", soul, "pony", pony, "dumpButton", dump, "screenAnimation", Add<Animation>("Anim", r), "loadText", load);
-		Talk(r, "SoulIntroSequence", "ButtonPressedSequence").sequences[0].sequence[0].messageID = "OnPonyAppear";
-		r.SetActive(true);
+		Application.LoadLevel("pre_menu");
+		Engine.Run(0.2f);
+		GameObject r = null, soul = null, recoveryPony = null, dump = null, finale = null;
+		PITextMesh load = null;
+		Engine.scenes["game_PART11"] = () =>
+		{
+			finale = Finale(false).gameObject;
+			r = Go("Recovery", on: false);
+			soul = Go("Soul", r, on: false);
+			recoveryPony = Go("RecoveryPony", r, on: false);
+			dump = Scenes.Button("DumpOption", r, 0, 0, false);
+			load = Label("Load", r);
+			load.gameObject.SetActive(false);
+			Set(r.AddComponent<RecoveryModeScreen>(), "hopelessSoul", soul, "pony", recoveryPony, "dumpButton", dump, "screenAnimation", Add<Animation>("Anim", r), "loadText", load);
+			Talk(r, "SoulIntroSequence", "ButtonPressedSequence").sequences[0].sequence[0].messageID = "OnPonyAppear";
+			var switcher = Go("Switcher", on: false).AddComponent<ScreenSwitcher>();
+			switcher.screens.AddRange(new[] { r, finale });
+			switcher.gameObject.SetActive(true);
+		};
+		ScreenSwitcher.loadedStartScreen = "Recovery";
+		Application.LoadLevel("game_PART11");
 		Engine.Run(4.9f);
 		Assert.False(soul.activeSelf);
 		Engine.Run(0.2f);
-		Assert.True(soul.activeSelf && pony.activeSelf && !dump.activeSelf);
+		Assert.True(soul.activeSelf && recoveryPony.activeSelf && !dump.activeSelf);
 		Engine.Run(0.5f);
 		Click(Vector2.zero);
 		Assert.False(dump.activeSelf);
 		Assert.Equal("COMMENCING DUMP.", load.Text);
 		Engine.Run(0.8f);
-		Assert.True(screens[0].activeSelf);
-		Assert.Equal("COMMENCING DUMP..", load.Text);
+		Assert.True(finale.activeSelf);
+
+		Engine.Run(9f);
+		Assert.True(mid.activeSelf && !fore.activeSelf);
+		Engine.Run(45f);
+		Assert.True(fore.activeSelf && fly.activeSelf && enemies.activeSelf);
+		Engine.Run(276f);
+		Assert.True(GameObject.Find("Fade").GetComponent<Animation>().isPlaying);
+		Assert.Equal("game_PART11", Application.loadedLevelName);
+		Engine.Run(6f);
+		Assert.Equal("game_PART12", Application.loadedLevelName);
 	}
 
 	[Fact]

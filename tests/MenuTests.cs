@@ -10,7 +10,7 @@ public class MenuTests : World
 		Transform bar = GameObject.Find("Bar").transform;
 		Engine.Step();
 		Engine.Step();
-		Assert.Equal(2f / Scenes.ForewordSounds.Length, bar.localScale.x, 3);
+		Assert.Equal(2f / (Scenes.ForewordSounds.Length + Scenes.ForewordMusic.Length), bar.localScale.x, 3);
 
 		Engine.Run(0.2f);
 		Assert.Null(GameObject.Find("LoadBar"));
