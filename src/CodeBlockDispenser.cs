@@ -17,6 +17,25 @@ public class CodeBlockDispenser : MonoBehaviour
     [HideInInspector]
     public bool depleted = false;
 
+    void OnEnable()
+    {
+        CodeBlock.OnBlockPlaced += BlockPlaced;
+    }
+
+    void OnDisable()
+    {
+        CodeBlock.OnBlockPlaced -= BlockPlaced;
+    }
+
+    // Placing the released block in a slot releases the next one.
+    private void BlockPlaced(CodeBlock block, CodeLine slot)
+    {
+        if (block == currentBlock)
+        {
+            DispenseNextBlock();
+        }
+    }
+
     void Start()
     {
         // Passes a copy, because InitializeWithBlocks clears `blocks` before reading its argument.

@@ -105,6 +105,16 @@ public class CodeLine : MonoBehaviour
         }
     }
 
+    void Update()
+    {
+        // A click on a switch line toggles it, and its gate with it.
+        if (type == LineType.Switch && !PauseMenu.paused && Input.GetMouseButtonDown(0)
+            && GetComponent<Collider2D>().OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition)))
+        {
+            SetSwitchOn(!switchIsOn);
+        }
+    }
+
     public bool EvaluateCondition()
     {
         switch(conditionType)

@@ -116,10 +116,11 @@ public class CodePuzzleTests : World
 	}
 
 	[Fact]
-	public void DispenserReleasesInOrder()
+	public void DispenserReleasesTheNextBlockWhenOneIsPlaced()
 	{
 		Program();
-		var slot = Line(Make("T", root), LT.BlockSlot, 3);
+		var t = Make("T", root);
+		CodeLine slot = Line(t, LT.BlockSlot, 3), slot2 = Line(t, LT.BlockSlot, 6);
 		var holder = Make("Blocks", root);
 		CodeBlock c = Block(holder, BT.Continue), j1 = Block(holder, BT.Jump), j2 = Block(holder, BT.Jump);
 		var d = Make("Dispenser", root, -3).AddComponent<CodeBlockDispenser>();
@@ -133,9 +134,10 @@ public class CodePuzzleTests : World
 		Drag(new Vector2(-3, 0), new Vector2(3, 0));
 		Assert.Same(j1, slot.currentBlock);
 		Assert.Same(holder.transform, j1.transform.parent);
-		Assert.Same(c, d.DispenseNextBlock());
+		Assert.Equal(new Vector3(-3, 0), c.transform.position);
 		Assert.False(d.IsEmpty());
-		Assert.Null(d.DispenseNextBlock());
+		Drag(new Vector2(-3, 0), new Vector2(6, 0));
+		Assert.Same(c, slot2.currentBlock);
 		Assert.True(d.IsEmpty());
 	}
 
@@ -164,8 +166,10 @@ public class CodePuzzleTests : World
 		Assert.False(sprite.enabled || sw.switchIsOn || gate.gateOpen);
 		Engine.Run(.3f);
 		Assert.True(sprite.enabled);
-		sw.SetSwitchOn(true);
-		Assert.True(gate.gateOpen);
+		Click(sw.transform.position);
+		Assert.True(sw.switchIsOn && gate.gateOpen);
+		Click(sw.transform.position);
+		Assert.False(sw.switchIsOn || gate.gateOpen);
 	}
 
 	[Theory]

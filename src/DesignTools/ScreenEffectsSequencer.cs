@@ -32,6 +32,20 @@ public class ScreenEffectsSequencer : MonoBehaviour
 		instance = this;
 	}
 
+	private void Update()
+	{
+		if (!debugKeysEnabled) return;
+
+		// Key 1 starts the first sequence, key 2 the second, up to key 9.
+		for (int i = 0; i < sequences.Count && i < 9; i++)
+		{
+			if (Input.GetKeyDown((KeyCode)(ALPHA_KEYS_START_INDEX + i)))
+			{
+				StartCoroutine(DoSequence(i));
+			}
+		}
+	}
+
 	/// <summary>
 	/// Throws if index is outside sequences; runs the sequence found by that entry's ID, which may
 	/// be an earlier entry sharing the ID.
