@@ -141,20 +141,43 @@ public class EffectsTests : World
 	}
 
 	[Fact]
-	public void SequencerRunsEntriesInOrder()
+	public void SequencerDebugKeyRunsItsSequencesEntriesInOrder()
 	{
 		ScreenEffects e = Fx();
 		var s = Scenes.Make("Seq").AddComponent<ScreenEffectsSequencer>();
+		s.debugKeysEnabled = true;
+		s.sequences.Add(new ScreenEffectSequence { sequenceID = "flash", sequence = { new E { type = FX.StaticFlash } } });
 		s.sequences.Add(new ScreenEffectSequence { sequenceID = "cut", messageReceiver = e.gameObject, sequence = {
 			new E { messageID = "StartScreenObscure", type = FX.ScreenShake, startEffect = true, waitTimeAfter = 0.2f },
 			new E { type = FX.Wait, length = 0.3f },
 			new E { messageID = "EndScreenObscure", type = FX.ScreenShake, stopEffect = true } } });
-		s.StartCoroutine(s.DoSequence(0));
+		Press(KeyCode.Alpha2);
 		Assert.True(Sprite("Obscure").enabled && Anim("ScreenCamera").isPlaying);
 		Engine.Run(0.45f);
 		Assert.True(Sprite("Obscure").enabled);
 		Engine.Run(0.1f);
 		Assert.False(Sprite("Obscure").enabled || Anim("ScreenCamera").isPlaying);
+		s.debugKeysEnabled = false;
+		Press(KeyCode.Alpha1);
+		Assert.Empty(e.GetComponent<Animator>().triggers);
+	}
+
+	[Fact]
+	public void ParticleTrailsShowOnOldParticlesAndStopBeforeTheyDie()
+	{
+		GameObject trail = Scenes.Make("Trail", null, 9, 9);
+		trail.AddComponent<TrailRenderer>().enabled = false;
+		var sparks = Scenes.Make("Sparks").AddComponent<ParticleSystem>();
+		sparks.maxParticles = 2;
+		sparks.gameObject.AddComponent<ParticleTrails>().trailPrefab = trail;
+		sparks.SetParticles(new[] {
+			new ParticleSystem.Particle { position = new Vector3(1, 2), startLifetime = 3, lifetime = 1 },
+			new ParticleSystem.Particle { position = new Vector3(4, 0), startLifetime = 3, lifetime = 0.05f } }, 2);
+		Engine.Step();
+		Engine.Step();
+		TrailRenderer At(Vector3 p) => Object.FindObjectsOfType<TrailRenderer>().Single(t => t.name == "Trail(Clone)" && t.transform.position.Equals(p));
+		Assert.True(At(new Vector3(1, 2)).enabled);
+		Assert.False(At(new Vector3(4, 0)).enabled);
 	}
 
 	[Fact]

@@ -168,7 +168,6 @@ public class PauseMenuTests : World
 	[Fact]
 	public void LanguageButtonSwitchesAndSavesTheLanguageAndTheMainMenuShowsIt()
 	{
-		Resources.Add("Prefabs/MainMenu/PauseMenu", Scenes.PauseMenuObject(false).gameObject);
 		PauseMenu old = Menu("game_PART2");
 		SaveManager.SaveGame();
 		Press(KeyCode.Escape);

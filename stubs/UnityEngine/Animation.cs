@@ -1,5 +1,8 @@
-// Stands in for UnityEngine.Animator, Animation and ParticleSystem (state only; nothing animates or emits).
+// Stands in for UnityEngine.Animator, Animation and ParticleSystem (state only; nothing animates or
+// emits: the host sets the particles a system holds).
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -41,6 +44,15 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public bool IsAlive() { return isPlaying; }
-		public int GetParticles(Particle[] particles) { return 0; }
+		Particle[] held = new Particle[0];
+
+		// The host sets the particles the system holds; GetParticles copies them.
+		public void SetParticles(Particle[] particles, int size) { held = particles.Take(size).ToArray(); }
+		public int GetParticles(Particle[] particles)
+		{
+			int count = Math.Min(held.Length, particles.Length);
+			Array.Copy(held, particles, count);
+			return count;
+		}
 	}
 }
