@@ -121,8 +121,10 @@ public class CodeLine : MonoBehaviour
         {
             case ConditionType.Equal:
                 // Only Equal honours conditionTrue. When it is false, the test is inverted: value
-                // 3 and mod 3 gives false. GreaterThan and LessThan ignore it.
+                // 3 and mod 3 gives false. The others ignore it.
                 return variable.value == variableMod && conditionTrue || variable.value != variableMod && !conditionTrue;
+            case ConditionType.NotEqual:
+                return variable.value != variableMod;
             case ConditionType.GreaterThan:
                 return variable.value > variableMod;
             case ConditionType.LessThan:

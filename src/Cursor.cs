@@ -102,7 +102,7 @@ public class Cursor : MonoBehaviour {
 
 		if (currentCursor) {
 			currentCursor.GetComponent<SpriteRenderer>().enabled = true;
-			currentCursor.GetComponent<RedBlueEffect>().Show();
+			if (currentCursor.GetComponent<RedBlueEffect>()) currentCursor.GetComponent<RedBlueEffect>().Show();
 		}
 
 		switch (type) {

@@ -16,7 +16,8 @@ public class CustomString : MonoBehaviour{
 			while(!done){
 				index++;
 				index = temp.IndexOf(" ", index);
-				done = temp.IndexOf (" ", index + 1) > lineLength - 1; //Is the next space beyond the limit?
+				int nextSpace = temp.IndexOf (" ", index + 1);
+				done = nextSpace < 0 || nextSpace > lineLength - 1; //Is the next space beyond the limit, or is there none?
 				count ++;
 				if(count > 50){
 					Debug.Log("loop broken: achievement text");

@@ -105,7 +105,7 @@ public class Draggable : MonoBehaviour
 
                 transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
                 transform.position = goalPos;
-                GetComponent<Rigidbody2D>().isKinematic = true;
+                if (rb) rb.isKinematic = true;
 
                 GameManager.instance.DraggableGoalReached(this.gameObject);
                 return;

@@ -42,7 +42,8 @@ public class LocalizeText : MonoBehaviour
 	public void ConfigureForCodeLine()
 	{
 		adjustCharacterSize = true;
-		LocalizationUtils.AdjustCharacterSize(GetComponent<TextMesh>(), originalText, localizedText, CHARACTERSIZE_ADJUST_FACTOR);
+		if(localizedText != null)
+			LocalizationUtils.AdjustCharacterSize(GetComponent<TextMesh>(), originalText, localizedText, CHARACTERSIZE_ADJUST_FACTOR);
 		
 		if(GetComponent<RedBlueEffect>())
 			GetComponent<RedBlueEffect>().scaleEffect = true;

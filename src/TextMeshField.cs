@@ -142,6 +142,9 @@ public class TextMeshField : MonoBehaviour {
 			if (forceCaps) {
 				charAdd = charAdd.ToUpper();
 			}
+			if (numericOnly) {
+				charAdd = new string(System.Array.FindAll(charAdd.ToCharArray(), char.IsDigit));
+			}
 			AddChar(charAdd);
 		}
 	}

@@ -84,6 +84,11 @@ public class ChatTests : World
 		Assert.False(cursor.activeSelf);
 		Type("d");
 		Assert.Equal("ab", field.GetText());
+
+		field.numericOnly = true;
+		Click(Vector2.zero);
+		Type("x1y2");
+		Assert.Equal("ab12", field.GetText());
 	}
 
 	[Fact]

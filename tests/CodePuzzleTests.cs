@@ -175,6 +175,7 @@ public class CodePuzzleTests : World
 	[Theory]
 	[InlineData(CT.Equal, 3, true, true)]
 	[InlineData(CT.Equal, 2, false, true)]
+	[InlineData(CT.NotEqual, 2, true, true)]
 	[InlineData(CT.GreaterThan, 4, false, true)]
 	[InlineData(CT.LessThan, 4, true, false)]
 	public void ConditionsEvaluate(CT type, int value, bool conditionTrue, bool expected)

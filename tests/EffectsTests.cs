@@ -307,6 +307,7 @@ public class EffectsTests : World
 		b.SetProgress(0.25f);
 		Assert.Equal(new Vector3(2.25f, 1), b.pointer.localPosition);
 		Assert.Equal("one two \nthree four", CustomString.AddCarriageReturns("one two three four", 10));
+		Assert.Equal("one two \nthreefour", CustomString.AddCarriageReturns("one two threefour", 10));
 		Assert.Equal("hi", CustomString.TrimStart("> hi", "> "));
 		Assert.Equal(Cursor.CursorType.Targeting, Enums.ParseEnum<Cursor.CursorType>("targeting"));
 		Assert.Throws<System.ArgumentException>(() => Enums.ParseEnum<Cursor.CursorType>("aim"));
@@ -340,6 +341,9 @@ public class EffectsTests : World
 		c.SetCursorType(Cursor.CursorType.Targeting);
 		Assert.False(s.enabled);
 		Assert.NotNull(GameObject.Find("Cursor/Target"));
+		c.SetCursorType(Cursor.CursorType.Default);
+		Assert.True(s.enabled);
+		Assert.Null(GameObject.Find("Cursor/Target"));
 	}
 
 	[Fact]

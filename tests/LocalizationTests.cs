@@ -53,6 +53,9 @@ public class LocalizationTests : World
 		Assert.Equal(expected, new[] {
 			Shown("New game", "forceAllCaps"), Shown("BACK", "adjustCharacterSize"), Shown("SOULS LOST", "wrapOverflowingText"),
 			Shown("You must help me"), Shown("Hello world"), Shown("only english", "hideTextIfNotEnglish"), ui.text });
+		TextMesh blankCodeLine = Scenes.Make("Code").AddComponent<TextMesh>();
+		blankCodeLine.gameObject.AddComponent<LocalizeText>().ConfigureForCodeLine();
+		Assert.Equal(1f, blankCodeLine.characterSize);
 	}
 
 	[Theory]

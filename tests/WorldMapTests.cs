@@ -222,7 +222,6 @@ public class WorldMapTests : World
 		MainCamera();
 		Make("GM").AddComponent<GameManager>();
 		var key = Add<Draggable>(Make("Key", null, 1));
-		key.gameObject.AddComponent<Rigidbody2D>();
 		key.hasGoalPos = true;
 		key.goalPos = new Vector2(5, 0);
 		var lost = Add<Draggable>(Make("Lost", null, 13));
