@@ -88,6 +88,7 @@ public class CreditsScroller : MonoBehaviour
     /// </summary>
     public void Reset()
     {
+        StopAllCoroutines();
         StartCoroutine(RevealBackButton());
 
         // Hiding happens after starting the coroutine, but the coroutine waits 5.5 seconds, so the

@@ -82,7 +82,7 @@ public class Draggable : MonoBehaviour
                 rb.isKinematic = true;
             }
         }
-        else if (Input.GetMouseButtonUp(0) && dragging)
+        else if (!Input.GetMouseButton(0) && dragging)
         {
             dragging = false;
             Draggable.currentDragging = null;

@@ -17,7 +17,9 @@ public class LocalizationUtils
 		{
 			if(localized.Contains(" ") || localized.Contains("\n"))
 			{
-				int breakIndex = GetOverflowBreakIndex(localized, GetLongestLineLength(original));
+				// The break goes into the first line that overflows, counted from that line's start.
+				string longLine = System.Array.Find(localized.Split('\n'), line => line.Length > GetLongestLineLength(original));
+				int breakIndex = localized.IndexOf(longLine) + GetOverflowBreakIndex(longLine, GetLongestLineLength(original));
 				string wrapped = localized.Insert(breakIndex,"\n");
 				return wrapped;
 			}

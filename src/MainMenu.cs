@@ -100,6 +100,7 @@ public class MainMenu : MonoBehaviour
 
 	private void LogoDone()
 	{
+		logoSkipped = true;
 		// Shows whichever menu Start chose.
 		menu.SetActive(true);
 

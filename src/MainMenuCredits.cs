@@ -218,10 +218,10 @@ public class MainMenuCredits : MonoBehaviour {
             StartCoroutine(FinishSequence());
             this.enabled = false;
         }
-
-        if (!enteringFromFinale && Input.GetKeyDown(KeyCode.Escape))
+        else if (!enteringFromFinale && Input.GetKeyDown(KeyCode.Escape))
         {
             StartCoroutine(FinishSequence());
+            this.enabled = false;
         }
 
     }
