@@ -18,8 +18,9 @@ public class LocalizationUtils
 			if(localized.Contains(" ") || localized.Contains("\n"))
 			{
 				// The break goes into the first line that overflows, counted from that line's start.
-				string longLine = System.Array.Find(localized.Split('\n'), line => line.Length > GetLongestLineLength(original));
-				int breakIndex = localized.IndexOf(longLine) + GetOverflowBreakIndex(longLine, GetLongestLineLength(original));
+				int maxLength = GetLongestLineLength(original);
+				string longLine = System.Array.Find(localized.Split('\n'), line => line.Length > maxLength);
+				int breakIndex = localized.IndexOf(longLine) + GetOverflowBreakIndex(longLine, maxLength);
 				string wrapped = localized.Insert(breakIndex,"\n");
 				return wrapped;
 			}
