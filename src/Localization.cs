@@ -132,7 +132,7 @@ public class Localization
 		{
 			// Stored as the enum index, so reordering Language changes which language a saved
 			// value selects.
-			CurrentLanguage = (Language)PlayerPrefs.GetInt("optionsLanguage");
+			CurrentLanguage = (Language)PlayerPrefs.GetInt(PauseMenu.LANGUAGE_PREFSID);
 		}
 		else
 		{

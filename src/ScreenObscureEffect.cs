@@ -36,7 +36,7 @@ public class ScreenObscureEffect : MonoBehaviour
 			// Jumps to a random spot within ±9 x and ±5 y every 0.1 seconds, scaled between 1 and
 			// 6.
 			transform.position = new Vector2(-JUMP_RANGE.x + Random.value * JUMP_RANGE.x * 2, -JUMP_RANGE.y + Random.value * JUMP_RANGE.y * 2);
-			float scale = 1 + Random.value * 5;
+			float scale = SCALE_MIN + Random.value * (SCALE_MAX - SCALE_MIN);
 			transform.localScale = new Vector2(scale, scale);
 		}
 	}

@@ -21,10 +21,7 @@ public class ScreenEffectsSequencer : MonoBehaviour
 	public List<ScreenEffectSequence> sequences = new List<ScreenEffectSequence>();
 
 	public bool debugKeysEnabled = false;
-	/// <summary>
-	/// 49 is the integer value of KeyCode.Alpha1 in Unity's KeyCode enum.
-	/// </summary>
-	private const int ALPHA_KEYS_START_INDEX = 49;
+	private const int ALPHA_KEYS_START_INDEX = (int)KeyCode.Alpha1;
 
 	private void Awake()
 	{
