@@ -53,7 +53,7 @@ public class SoulSpawner : MonoBehaviour
 	{
 
 		//make red
-		yield return new WaitForSeconds(BASE_PONY_SIZE);
+		yield return new WaitForSeconds(0.8f);
 
 		if(pony != null)
 		{
