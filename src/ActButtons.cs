@@ -29,7 +29,7 @@ public class ActButtons : MonoBehaviour
 			buttons[i].SetActive(true);
 			
 			// Spacing depends on how many buttons are on screen
-			buttons[i].transform.localPosition = new Vector2(((float)(actProgress - 1.0f) * -0.5f * BUTTON_SPACING) + (i * BUTTON_SPACING),0.0f);
+			buttons[i].transform.localPosition = new Vector2(((actProgress - 1.0f) * -0.5f * BUTTON_SPACING) + (i * BUTTON_SPACING),0.0f);
 			
 			yield return new WaitForSeconds(BUTTON_WAIT_TIME);
 		}

@@ -99,8 +99,7 @@ public class BinaryColumn : MonoBehaviour
             .Select(s => s[random.Next(s.Length)]).ToArray());
         // Breaks the digit string after every `width` characters. With width 2 and height 3,
         // "011011" becomes "01", "10", "11", each followed by a newline.
-        var regex = System.Text.RegularExpressions.Regex.Replace(randomChars, @"(.{" + width + "})", "$1" + System.Environment.NewLine);
-        textmesh.text = regex;
+        textmesh.text = Regex.Replace(randomChars, @"(.{" + width + "})", "$1" + System.Environment.NewLine);
         if(effect != null)
         {
             effect.UpdateEffect();

@@ -21,8 +21,7 @@ public class LocalizationUtils
 				int maxLength = GetLongestLineLength(original);
 				string longLine = System.Array.Find(localized.Split('\n'), line => line.Length > maxLength);
 				int breakIndex = localized.IndexOf(longLine) + GetOverflowBreakIndex(longLine, maxLength);
-				string wrapped = localized.Insert(breakIndex,"\n");
-				return wrapped;
+				return localized.Insert(breakIndex,"\n");
 			}
 		}
 		return localized;
@@ -72,11 +71,10 @@ public class LocalizationUtils
 			overIndex = maxLength + nextSpaceIndex;
 		}
 
-		int gotBrokenIndex = int.MaxValue;
+		int goodBreakIndex = int.MaxValue;
 		if(cutOffText.Contains(" "))
 		{
-			int goodBreakIndex = cutOffText.LastIndexOf(" ");
-			gotBrokenIndex = goodBreakIndex;
+			goodBreakIndex = cutOffText.LastIndexOf(" ");
 		}
 
 		// If breaking at the end causes this text to be closer to center, break at the space that is located at the end of text
@@ -84,11 +82,11 @@ public class LocalizationUtils
 		int midpoint = text.Length / 2;
 		// Example "abcd efgh ij", maxLength 6: spaces at 4 and 9, midpoint 6, so 4 wins. Ties go
 		// to the earlier space.
-		if(Mathf.Abs(midpoint - overIndex) < Mathf.Abs(midpoint - gotBrokenIndex))
+		if(Mathf.Abs(midpoint - overIndex) < Mathf.Abs(midpoint - goodBreakIndex))
 		{
 			return overIndex;
 		}
 
-		return gotBrokenIndex;
+		return goodBreakIndex;
 	}
 }

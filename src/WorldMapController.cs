@@ -174,8 +174,7 @@ public class WorldMapController : MonoBehaviour
     private void AddPathPosition(Vector2 position)
     {
         // Stores the offset that would centre this world point, the same rule used in Awake.
-        Vector2 intendedPosition = (Vector2)transform.position - position;
-        intendedPath.Add(intendedPosition);
+        intendedPath.Add((Vector2)transform.position - position);
     }
 
     private WorldMapPath FindConnectingPath(WorldMapNode node1, WorldMapNode node2)
