@@ -117,8 +117,8 @@ public class RedBlueEffect : MonoBehaviour
             // Raises the original sprite one step so it sits above the first clone.
             if (i == 0 && sortRedFirst)
             {
-                SpriteRenderer aim = GetComponent<SpriteRenderer>();
-                aim.sortingOrder = aim.sortingOrder + 1;
+                SpriteRenderer original = GetComponent<SpriteRenderer>();
+                original.sortingOrder = original.sortingOrder + 1;
             }
 
             // Only runs when that pass built a clone; with only one color shown, the other field

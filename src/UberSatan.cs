@@ -185,16 +185,16 @@ public class UberSatan : MonoBehaviour
 		//move a random step from the ends of your travel extremes
 		float currentPosition = transform.position.x;
 
-		bool func = (Random.Range(0, 2) == 0);
-		// func true means a step to the left. If a minimum step would pass x -2 on the left or x 8
-		// on the right, the direction flips. For example, at x -1 a left step is refused and the
-		// new x lands between 1.5 and 4, then is clamped to ±5.
-		if(currentPosition - MOVE_MIN < MOVE_CENTER - MOVE_BOUND && func == true)
-			func = false;
-		if(currentPosition + MOVE_MIN > MOVE_CENTER + MOVE_BOUND && func == false)
-			func = true;
+		bool moveLeft = (Random.Range(0, 2) == 0);
+		// If a minimum step would pass x -2 on the left or x 8 on the right, the direction flips.
+		// For example, at x -1 a left step is refused and the new x lands between 1.5 and 4, then
+		// is clamped to ±5.
+		if(currentPosition - MOVE_MIN < MOVE_CENTER - MOVE_BOUND && moveLeft == true)
+			moveLeft = false;
+		if(currentPosition + MOVE_MIN > MOVE_CENTER + MOVE_BOUND && moveLeft == false)
+			moveLeft = true;
 
-		float newPosition = Mathf.Clamp(currentPosition + Random.Range(MOVE_MIN, MOVE_MAX) * (func ? -1 : 1), -MOVE_BOUND, MOVE_BOUND);
+		float newPosition = Mathf.Clamp(currentPosition + Random.Range(MOVE_MIN, MOVE_MAX) * (moveLeft ? -1 : 1), -MOVE_BOUND, MOVE_BOUND);
 		MoveToPosition(new Vector2(newPosition, transform.position.y), 6f);
 	}
 
